@@ -1,0 +1,6 @@
+namespace SimpleCRM.Service
+{
+    public class ReportService
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace SimpleCRM.ViewDAO
+{
+    public interface IIDSign
+    {
+        int ID { get; set; }
+    }
+}
