@@ -37,6 +37,7 @@ namespace SimpleCRM.Service
             param.Add("Suttle", item.Suttle);
             param.Add("Deduction", item.Deduction);
             param.Add("TaxPrice", item.TaxPrice);
+            param.Add("Total", item.Total);
             param.Add("Remark", item.Remark);
 
             var filelds = string.Join(",", param.Keys);
@@ -64,6 +65,7 @@ namespace SimpleCRM.Service
             param.Add("Suttle", item.Suttle);
             param.Add("Deduction", item.Deduction);
             param.Add("TaxPrice", item.TaxPrice);
+            param.Add("Total", item.Total);
             param.Add("Remark", item.Remark);
 
             var filelds = string.Join(",", param.Keys.Select(f => string.Format("{0}=@{0}", f)));
