@@ -12,7 +12,7 @@ namespace SimpleCRM.Service
 {
     public class OrderService
     {
-        public ObservableCollection<Order> GetOrders(string conditon)
+        public ObservableCollection<Order> GetOrders(string conditon, object parameters = null)
         {
             ObservableCollection<Order> collections = new ObservableCollection<Order>();
             string strSql = "SELECT * FROM T_ORDER ORDER BY ID DESC";
@@ -25,7 +25,7 @@ namespace SimpleCRM.Service
             strSql += " ORDER BY A.ID DESC";
             using (IDbConnection db = DbHelper.GetConnection())
             {
-                collections = new ObservableCollection<Order>(db.Query<Order>(strSql));
+                collections = new ObservableCollection<Order>(db.Query<Order>(strSql, parameters));
             }
             return collections;
         }

@@ -21,5 +21,9 @@ namespace SimpleCRM.ViewDAO
         /// 设置新添加Order的控制条件
         /// </summary>
         public String Condition { get; set; }
+        /// <summary>
+        /// Values of the parameters that Condition names
+        /// </summary>
+        public object Parameters { get; set; }
     }
 }

@@ -17,6 +17,7 @@ namespace SimpleCRM.ViewModels
         /// </summary>
         public AppMainShellView()
         {
+            InitializeComponent();
         }
     }
 }

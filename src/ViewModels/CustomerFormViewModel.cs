@@ -95,9 +95,11 @@ namespace SimpleCRM.ViewModels
                 eventAggregator.Unsubscribe(this);
                 FormViewModel = message.FormViewModel;
                 var item = message.Customer;
-                // CreateTime is reset to now on every load, including edits, so an update also
-                // overwrites the stored creation time.
-                item.CreateTime = DateTime.Now;
+                // A new customer is created now; an edit keeps the stored creation time.
+                if (message.FormViewModel == FormViewModel.Insert)
+                {
+                    item.CreateTime = DateTime.Now;
+                }
                 Items.Clear();
                 Items.Add(item);
             }

@@ -52,16 +52,16 @@ namespace SimpleCRM.ViewModels
             }
         }
 
-        private void BindListDatas(string condition)
+        private void BindListDatas(string condition, object parameters)
         {
             // Replaces the collection rather than clearing it, so the grid rebinds to the service
             // result.
-            Items = orderService.GetOrders(condition);
+            Items = orderService.GetOrders(condition, parameters);
         }
 
         public void Handle(OrderAddedEventArgs message)
         {
-            BindListDatas(message.Condition);
+            BindListDatas(message.Condition, message.Parameters);
         }
 
         public void GridView_MouseDoubleClick(object sender, MouseButtonEventArgs e)

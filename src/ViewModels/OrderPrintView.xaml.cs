@@ -18,6 +18,7 @@ namespace SimpleCRM.ViewModels
         /// </summary>
         public OrderPrintView()
         {
+            InitializeComponent();
         }
     }
 }

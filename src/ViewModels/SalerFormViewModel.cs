@@ -100,11 +100,11 @@ namespace SimpleCRM.ViewModels
 
             this.FormViewModel = message.FormViewModel;
             Saler item = message.Saler;
-            // CreateTime is overwritten in both Insert and Edit modes.
-            item.CreateTime = DateTime.Now;
 
+            // A new salesperson is created now; an edit keeps the stored creation time.
             if (message.FormViewModel == FormViewModel.Insert)
             {
+                item.CreateTime = DateTime.Now;
             }
 
             if (message.FormViewModel == FormViewModel.Edit)

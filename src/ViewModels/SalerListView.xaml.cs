@@ -16,6 +16,7 @@ namespace SimpleCRM.ViewModels
         /// </summary>
         public SalerListView()
         {
+            InitializeComponent();
         }
     }
 }

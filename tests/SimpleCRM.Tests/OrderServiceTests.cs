@@ -73,5 +73,19 @@ namespace SimpleCRM.Tests
             goods = goodsService.GetGoods(" orderid=" + order.ID).Single();
             Assert.Equal(("100", "2000", "猪肉"), (goods.Suttle, goods.Total, goods.Name));
         }
+
+        [Fact]
+        public void GetOrdersWithMonthCondition()
+        {
+            NewOrder(new DateTime(2026, 11, 30));
+            var firstDay = NewOrder(new DateTime(2026, 12, 1));
+            var lastDay = NewOrder(new DateTime(2026, 12, 31));
+            NewOrder(new DateTime(2027, 1, 1));
+
+            var orders = orderService.GetOrders(" AND A.DATE BETWEEN @FirstDay AND @LastDay",
+                new { FirstDay = "20261201", LastDay = "20261231" });
+
+            Assert.Equal(new[] { lastDay.ID, firstDay.ID }, orders.Select(o => o.ID));
+        }
     }
 }
