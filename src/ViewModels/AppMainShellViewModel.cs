@@ -10,7 +10,7 @@ namespace SimpleCRM.ViewModels
     /// Main window: shows the order, customer and saler lists, opens their forms in Insert mode
     /// and filters the orders by the picked date.
     /// </summary>
-    public class AppMainShellViewModel : PropertyChangedBase
+    public class AppMainShellViewModel : PropertyChangedBase, IHandle<OrderEventArgs>
     {
         #region Constructors
 
@@ -20,6 +20,7 @@ namespace SimpleCRM.ViewModels
         {
             windowManager = _windowManager;
             eventAggregator = _eventAggregator;
+            eventAggregator.Subscribe(this);
             // The window opens on the order list.
             Order();
         }
@@ -27,6 +28,11 @@ namespace SimpleCRM.ViewModels
         #endregion
 
         #region Properties
+
+        /// <summary>
+        /// The order selected in the order list, which Order_Print prints.
+        /// </summary>
+        private Order selectedOrder;
 
         private object contentControl;
         /// <summary>
@@ -88,6 +94,18 @@ namespace SimpleCRM.ViewModels
 
         #region Methods
 
+            #region event
+                public void Handle(OrderEventArgs message)
+                {
+                    // The order list publishes its selection in Edit mode; the shell's own
+                    // messages are Insert or ReadOnly.
+                    if (message.FormViewModel == FormViewModel.Edit)
+                    {
+                        selectedOrder = message.Order;
+                    }
+                }
+            #endregion
+
             #region button event
 
                 public void Order()
@@ -129,6 +147,18 @@ namespace SimpleCRM.ViewModels
                     var salerForm = IoC.Get<SalerFormViewModel>();
                     eventAggregator.PublishOnUIThread(new SalerEventArgs() { Saler = new Saler(), FormViewModel = FormViewModel.Insert });
                     ShowDialog(salerForm);
+                }
+
+                public void Order_Print()
+                {
+                    if (selectedOrder == null)
+                    {
+                        MessageBox.Show("请选择订单");
+                        return;
+                    }
+                    var orderPrint = IoC.Get<OrderPrintViewModel>();
+                    eventAggregator.PublishOnUIThread(new OrderEventArgs() { Order = selectedOrder, FormViewModel = FormViewModel.ReadOnly });
+                    ShowDialog(orderPrint);
                 }
 
                 public void Order_Condition_Month()

@@ -235,9 +235,8 @@ namespace SimpleCRM.ViewModels
                 cells[2].SetCellValue(item.Unit);
                 cells[3].SetCellValue(item.RowNum);
                 cells[4].SetCellValue(item.Suttle);
-                // Column 4 is written twice, so only TaxPrice remains in it.
-                cells[4].SetCellValue(item.TaxPrice);
-                cells[5].SetCellValue(item.Total);
+                cells[5].SetCellValue(item.TaxPrice);
+                cells[6].SetCellValue(item.Total);
 
 
 
