@@ -44,6 +44,7 @@ namespace SimpleCRM
             container.Singleton<OrderListViewModel>();
             container.Singleton<CustomerListViewModel>();
             container.Singleton<SalerListViewModel>();
+            container.Singleton<ReportViewModel>();
             // Each dialog is a fresh instance that takes one message.
             container.PerRequest<CustomerFormViewModel>();
             container.PerRequest<SalerFormViewModel>();

@@ -126,6 +126,11 @@ namespace SimpleCRM.ViewModels
                     ShowContent(IoC.Get<SalerListViewModel>(), "销售员");
                 }
 
+                public void Report()
+                {
+                    ShowContent(IoC.Get<ReportViewModel>(), "报表");
+                }
+
                 public void Order_Add()
                 {
                     // The form is resolved first so its constructor subscribes before the event is
@@ -175,6 +180,26 @@ namespace SimpleCRM.ViewModels
                         new { Day = DateTimeConvertHelper.GetFormatDate(Order_DateCondition) }, Order_DateCondition.ToString("yyyy年M月d日"));
                 }
 
+                public void Report_Customer()
+                {
+                    PublishReport(ReportType.Customer);
+                }
+
+                public void Report_Saler()
+                {
+                    PublishReport(ReportType.Saler);
+                }
+
+                public void Report_PerMonth()
+                {
+                    PublishReport(ReportType.PerMonth);
+                }
+
+                public void Report_Print()
+                {
+                    IoC.Get<ReportViewModel>().Print();
+                }
+
             #endregion
 
             private void ShowContent(object viewModel, string location)
@@ -187,6 +212,14 @@ namespace SimpleCRM.ViewModels
             {
                 Order_Condition_Show = show;
                 eventAggregator.PublishOnUIThread(new OrderAddedEventArgs() { Condition = condition, Parameters = parameters });
+            }
+
+            private void PublishReport(ReportType reportType)
+            {
+                // The report view model is resolved first so that it is subscribed when the
+                // message goes out.
+                IoC.Get<ReportViewModel>();
+                eventAggregator.PublishOnUIThread(new ReportEventArgs() { ReportType = reportType });
             }
 
             private void ShowDialog(object viewModel)
