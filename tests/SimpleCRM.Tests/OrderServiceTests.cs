@@ -12,24 +12,6 @@ namespace SimpleCRM.Tests
         private readonly OrderService orderService = new OrderService();
         private readonly GoodsService goodsService = new GoodsService();
 
-        private Order NewOrder(DateTime date, int customer = 0, int saler = 0)
-        {
-            var order = new Order
-            {
-                ID = CodeHelper.GetNextID(),
-                Code = CodeHelper.GetNextCode(date),
-                Date = DateTimeConvertHelper.GetFormatDate(date),
-                CreateDate = date,
-                Customer = customer,
-                Saler = saler,
-                SalesDepartment = 1,
-                SaleArea = 3,
-            };
-            orderService.AddOrder(order);
-            CodeHelper.UpdateDataVal(date);
-            return order;
-        }
-
         [Fact]
         public void NextIdAndCode()
         {

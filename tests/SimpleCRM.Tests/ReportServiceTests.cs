@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Linq;
 using SimpleCRM.Service;
-using SimpleCRM.Units;
 using SimpleCRM.ViewDAO;
 using Xunit;
 
@@ -12,9 +11,7 @@ namespace SimpleCRM.Tests
     {
         private static void AddOrder(DateTime date, int customer, int saler, params string[][] goods)
         {
-            var order = new Order { ID = CodeHelper.GetNextID(), Code = CodeHelper.GetNextCode(date), CreateDate = date, Customer = customer, Saler = saler };
-            new OrderService().AddOrder(order);
-            CodeHelper.UpdateDataVal(date);
+            var order = NewOrder(date, customer, saler);
             foreach (var line in goods)
             {
                 new GoodsService().AddGoods(new Goods { Name = "猪肉", Acount = line[0], Suttle = line[1], Total = line[2] }, order);
