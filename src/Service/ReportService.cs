@@ -8,7 +8,8 @@ namespace SimpleCRM.Service
     public class ReportService
     {
         /// <summary>
-        /// Orders with their goods lines, one row per {0}; the column names are the grid's headers.
+        /// Orders with their goods lines: {0} is the first column, {1} its join and {2} what a row
+        /// groups. The column names are the grid's headers.
         /// </summary>
         private const string REPORT_SQL = @"SELECT {0}, COUNT(DISTINCT A.ID) AS 订单数, SUM(CAST(G.ACOUNT AS REAL)) AS 头数,
 SUM(CAST(G.SUTTLE AS REAL)) AS 净重, SUM(CAST(G.TOTAL AS REAL)) AS 价税合计
