@@ -58,6 +58,9 @@ namespace SimpleCRM.ViewModels
 
             // The order ID is concatenated straight into the condition text passed to GetGoods.
             Goods = goodsService.GetGoods(" orderid=" + CurrentOrder.ID);
+            // Row numbers start at 1, as in the order form.
+            var index = 1;
+            Goods.Apply(item => item.RowNum = index++);
         }
 
         protected override void OnViewLoaded(object view)
