@@ -10,8 +10,9 @@ namespace SimpleCRM.Convert
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             string reValue = string.Empty;
-            DictionarysService service = new DictionarysService();
-            var query = service.GetAllSalers().Where(item => item.ID == int.Parse(value.ToString()));
+            // Looks in all salers, so an order keeps its saler's name after the saler is laid off.
+            SalerService service = new SalerService();
+            var query = service.GetSalers(string.Empty).Where(item => item.ID == int.Parse(value.ToString()));
             if (query.Any())
             {
                 return query.FirstOrDefault().Name;

@@ -39,9 +39,11 @@ namespace SimpleCRM.Service
             var dynamicParams = new DynamicParameters();
 
 			param.Apply(pair => dynamicParams.Add(pair.Key, pair.Value));
+            string strSelect = "select max(ID) from T_Saler";
             using (IDbConnection db = DbHelper.GetConnection())
             {
                 db.Execute(strSql, dynamicParams);
+                reValue = db.ExecuteScalar<int>(strSelect);
             }
             return reValue;
         }

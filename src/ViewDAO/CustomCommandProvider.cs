@@ -7,8 +7,8 @@ using Caliburn.Micro;
 namespace SimpleCRM.ViewDAO
 {
     /// <summary>
-    /// Replaces the default RadDataForm commands. Cancel closes the owning screen instead of
-    /// reverting the edit.
+    /// Replaces the default RadDataForm commands. Cancel closes the owning screen, when there is
+    /// one, instead of reverting the edit.
     /// </summary>
     public class CustomCommandProvider : DataFormCommandProvider
     {
@@ -62,8 +62,16 @@ namespace SimpleCRM.ViewDAO
         /// </summary>
         protected override void CancelEdit()
         {
-            // Closes the whole screen rather than reverting the fields.
-            this.Screen.TryClose(null);
+            // Closes the whole screen rather than reverting the fields; without a screen, as with
+            // the parameterless constructor, the edit is reverted instead.
+            if (this.Screen != null)
+            {
+                this.Screen.TryClose(null);
+            }
+            else
+            {
+                base.CancelEdit();
+            }
         }
     }
 }

@@ -227,7 +227,7 @@ namespace SimpleCRM.ViewModels
                 dynamic settings = new System.Dynamic.ExpandoObject();
                 settings.WindowStartupLocation = WindowStartupLocation.CenterScreen;
                 settings.AllowsTransparency = true;
-                settings.WindowStyle = WindowState.Normal;
+                settings.WindowStyle = WindowStyle.None;
                 windowManager.ShowDialog(viewModel, null, settings);
             }
 

@@ -53,8 +53,12 @@ namespace SimpleCRM.ViewModels
 
                 private void MyRadDataForm_EditEnded(object sender, Telerik.Windows.Controls.Data.DataForm.EditEndedEventArgs e)
                 {
-                   
-                    // The save runs when the data form ends editing; the list is told to reload
+                    // A cancelled edit saves nothing.
+                    if (e.EditAction == Telerik.Windows.Controls.Data.DataForm.EditAction.Cancel)
+                    {
+                        return;
+                    }
+                    // The save runs when the data form commits the edit; the list is told to reload
                     // and the dialog closes even when FormViewModel is neither Insert nor Edit.
                     if (FormViewModel == FormViewModel.Insert)
                     { 

@@ -69,15 +69,19 @@ namespace SimpleCRM.ViewModels
                 public void GridView_MouseDoubleClick(object sender, MouseButtonEventArgs e)
                 {
                     var user = ((DataControl)sender).SelectedItem as Customer;
+                    // With no row selected there is nothing to edit.
+                    if (user == null)
+                    {
+                        return;
+                    }
                     // The form is resolved first so its constructor subscribes before the event is
                     // published; publishing earlier would leave the form empty.
                     var customerform = IoC.Get<CustomerFormViewModel>();
-                    // If no row is selected, user is null and that null is passed on to the form.
                     eventAggregator.PublishOnUIThread(new CustomerEventArgs() { Customer = user, FormViewModel = FormViewModel.Edit });
                     dynamic settings = new System.Dynamic.ExpandoObject();
                     settings.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen;
                     settings.AllowsTransparency = true;
-                    settings.WindowStyle = System.Windows.WindowState.Normal;
+                    settings.WindowStyle = System.Windows.WindowStyle.None;
                     windowManager.ShowDialog(customerform, null, settings);
                 }
 

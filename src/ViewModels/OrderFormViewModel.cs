@@ -241,8 +241,8 @@ namespace SimpleCRM.ViewModels
                     if (e.Cell.Column.UniqueName == "Acount")
                     {
                         int n = 0;
-                        // NewValue.ToString() throws when a cell is cleared to null.
-                        if (!int.TryParse(e.NewValue.ToString(), out n))
+                        // A cell cleared to null reads as an empty string and fails the check.
+                        if (!int.TryParse(System.Convert.ToString(e.NewValue), out n))
                         {
                             e.IsValid = false;
                             e.ErrorMessage = "头数必须是整数";return ;
@@ -250,7 +250,7 @@ namespace SimpleCRM.ViewModels
                     }
                     if(doubleColumns.Keys.Contains(e.Cell.Column.UniqueName))
                     {
-                        if (!ValidatingDouble(e.NewValue.ToString()))
+                        if (!ValidatingDouble(System.Convert.ToString(e.NewValue)))
                         {
                             e.IsValid = false;
                             var ColumnHeader = doubleColumns[e.Cell.Column.UniqueName];
@@ -336,6 +336,11 @@ namespace SimpleCRM.ViewModels
 
                  private void MyRadDataForm_EditEnded(object sender, Telerik.Windows.Controls.Data.DataForm.EditEndedEventArgs e)
                  {
+                     // A cancelled edit saves nothing.
+                     if (e.EditAction == Telerik.Windows.Controls.Data.DataForm.EditAction.Cancel)
+                     {
+                         return;
+                     }
                      // When validation fails, the dialog stays open with its edits, and nothing is
                      // saved.
                      if (!ValidatInput())

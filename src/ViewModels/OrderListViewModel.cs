@@ -66,8 +66,12 @@ namespace SimpleCRM.ViewModels
 
         public void GridView_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            // SelectedItem may be null or not an Order; the null is then published as is.
             Order selectedOrder = ((RadGridView)sender).SelectedItem as Order;
+            // With no row selected there is nothing to edit.
+            if (selectedOrder == null)
+            {
+                return;
+            }
             // The form view model is resolved before publishing so that it is already subscribed
             // and receives the OrderEventArgs sent next.
             object myViewModel = IoC.Get<OrderFormViewModel>();
@@ -78,7 +82,7 @@ namespace SimpleCRM.ViewModels
             dynamic settings = new System.Dynamic.ExpandoObject();
             settings.WindowStartupLocation = WindowStartupLocation.CenterScreen;
             settings.AllowsTransparency = true;
-            settings.WindowStyle = WindowState.Normal;
+            settings.WindowStyle = WindowStyle.None;
             windowManager.ShowDialog(myViewModel, null, settings);
         }
 

@@ -103,7 +103,7 @@ namespace SimpleCRM.ViewModels
 
             // The template is read fully into memory and its stream closed, so only the output
             // workbook is written.
-            FileStream tpStream = new FileStream(tpPath, FileMode.Open);
+            FileStream tpStream = new FileStream(tpPath, FileMode.Open, FileAccess.Read);
             HSSFWorkbook hssfworkbookTp = new HSSFWorkbook(tpStream);//读入.xls
             tpStream.Close();
             // A separate empty workbook receives a copy of the template sheet, leaving the

@@ -64,6 +64,11 @@ namespace SimpleCRM.ViewModels
 
         private void MyRadDataForm_EditEnded(object sender, EditEndedEventArgs e)
         {
+            // A cancelled edit saves nothing.
+            if (e.EditAction == EditAction.Cancel)
+            {
+                return;
+            }
             // Insert adds and Edit updates; any other mode saves nothing but still publishes and
             // closes.
             if (FormViewModel == FormViewModel.Insert) AddItem();

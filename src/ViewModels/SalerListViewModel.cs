@@ -59,6 +59,11 @@ namespace SimpleCRM.ViewModels
         public void GridView_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             Saler selectedSaler = ((RadGridView)sender).SelectedItem as Saler;
+            // With no row selected there is nothing to edit.
+            if (selectedSaler == null)
+            {
+                return;
+            }
             // Resolved before publishing so the new form is subscribed when the Edit message goes
             // out.
             object myViewModel = IoC.Get<SalerFormViewModel>();
@@ -67,7 +72,7 @@ namespace SimpleCRM.ViewModels
             dynamic settings = new System.Dynamic.ExpandoObject();
             settings.WindowStartupLocation = WindowStartupLocation.CenterScreen;
             settings.AllowsTransparency = true;
-            settings.WindowStyle = WindowState.Normal;
+            settings.WindowStyle = WindowStyle.None;
 
 
             windowManager.ShowDialog(myViewModel, null, settings);
