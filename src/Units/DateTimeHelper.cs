@@ -28,7 +28,7 @@ namespace SimpleCRM.Units
         /// <summary>
         /// Goes to day 1 of the current month, then steps back one day to the previous month's end.
         /// </summary>
-        public static DateTime LastDayOfPrdviousMonth(DateTime datetime)
+        public static DateTime LastDayOfPreviousMonth(DateTime datetime)
         {
             return datetime.AddDays(1 - datetime.Day).AddDays(-1);
         }

@@ -108,7 +108,7 @@ namespace SimpleCRM.ViewModels
             tpStream.Close();
             // A separate empty workbook receives a copy of the template sheet, leaving the
             // template file unchanged.
-            HSSFWorkbook templateworkbook = new HSSFWorkbook();//写出.xls
+            HSSFWorkbook outputWorkbook = new HSSFWorkbook();//写出.xls
 
 
             if (true)
@@ -132,8 +132,8 @@ namespace SimpleCRM.ViewModels
                 si.LastSaveDateTime = System.DateTime.Now;
                 si.RevNumber = "1.0.0.0";
 
-                templateworkbook.DocumentSummaryInformation = dsi;
-                templateworkbook.SummaryInformation = si;
+                outputWorkbook.DocumentSummaryInformation = dsi;
+                outputWorkbook.SummaryInformation = si;
             }
 
 
@@ -143,10 +143,10 @@ namespace SimpleCRM.ViewModels
             string tongjiSheetName = "食品有限公司订单";
 
             //复制sheet
-            sheettemplate.CopyTo(templateworkbook, tongjiSheetName, true, true);
+            sheettemplate.CopyTo(outputWorkbook, tongjiSheetName, true, true);
 
             //统计sheet
-            HSSFSheet tongjiSheet = (HSSFSheet)templateworkbook.GetSheetAt(0);
+            HSSFSheet tongjiSheet = (HSSFSheet)outputWorkbook.GetSheetAt(0);
 
 
 
@@ -180,17 +180,17 @@ namespace SimpleCRM.ViewModels
                 short height = tongjiSheet.GetRow(6).Height;
 
                 //需要复制的行数
-                int m1 = goods.Count - 1;
+                int copyCount = goods.Count - 1;
 
                 // Row 5 is the first goods line; each extra item gets a copy of it below. For 3
                 // items, rows 6 and 7 are filled by copies.
-                int rr = 6;
+                int targetRowIndex = 6;
                 IRow sourceRow = tongjiSheet.GetRow(5);
-                for (int i = 0; i < m1; i++)
+                for (int i = 0; i < copyCount; i++)
                 {
-                    IRow r = tongjiSheet.CopyRow(5, rr);
+                    IRow r = tongjiSheet.CopyRow(5, targetRowIndex);
                     r.Height = sourceRow.Height;
-                    rr++;
+                    targetRowIndex++;
                 }
 
 
@@ -252,7 +252,7 @@ namespace SimpleCRM.ViewModels
 
 
             MemoryStream ms = new MemoryStream();
-            templateworkbook.Write(ms);
+            outputWorkbook.Write(ms);
 
             // The file is named after the order code and overwrites any earlier export of the same
             // order; the folder must already exist.

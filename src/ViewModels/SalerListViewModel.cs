@@ -19,7 +19,7 @@ namespace SimpleCRM.ViewModels
     {
         private readonly IWindowManager windowManager;
         private readonly IEventAggregator eventAggregator;
-        private readonly SalerService salerServiceService;
+        private readonly SalerService salerService;
 
         public SalerListViewModel(IWindowManager _windowManager, IEventAggregator _eventAggregator, SalerService _SalerService)
         {
@@ -28,7 +28,7 @@ namespace SimpleCRM.ViewModels
             eventAggregator = _eventAggregator;
             eventAggregator.Subscribe(this);
             
-            salerServiceService = _SalerService;
+            salerService = _SalerService;
 
             // Loads at construction, with an empty condition.
             BindListDatas();
@@ -48,7 +48,7 @@ namespace SimpleCRM.ViewModels
 
         private void BindListDatas()
         {
-            Items = salerServiceService.GetSalers(string.Empty);
+            Items = salerService.GetSalers(string.Empty);
         }
 
         public void Handle(SalerAddedEventArgs message)
@@ -89,7 +89,7 @@ namespace SimpleCRM.ViewModels
             // IsLayoff flips between 0 and 1; any other value becomes 0.
             model.IsLayoff = model.IsLayoff == 0 ? 1 : 0;
 
-            salerServiceService.UpdateSalerLayoffState(model);
+            salerService.UpdateSalerLayoffState(model);
 
             // Reloads from the service so the grid shows the stored state.
             BindListDatas();
