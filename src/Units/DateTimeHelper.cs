@@ -61,17 +61,14 @@ namespace SimpleCRM.Units
         /// <returns></returns>
         public static DateTime ToLastDayOfSeason(DateTime target)
         {
-            int month;
-            DateTime dateTime;
-            dateTime = target;
-            month = dateTime.Month;
+            int month = target.Month;
             // Finds the last month of the quarter. For example, May (5) gives 5 - 2 + 3 = 6, which
             // is June.
             int srt = month - ((month % 3 == 0) ? 3 : month % 3) + 3;
             target = target.AddMonths(srt - month);
             // Day 1 of the following month, minus one day, lands on the quarter's last day
             // whatever that month's length.
-            dateTime = target.AddMonths(1);
+            DateTime dateTime = target.AddMonths(1);
             dateTime = DateTime.Parse(dateTime.ToString("yyyy-MM-01\u00A0HH:mm:ss"));
             return dateTime.AddDays(-1);
         }

@@ -284,7 +284,7 @@ namespace SimpleCRM.ViewModels
                     }
                     else 
                     {
-                        var editedItem = (e.Cell.ParentRow).DataContext as Goods;
+                        var editedItem = e.Cell.ParentRow.DataContext as Goods;
                         // ID 0 marks a row that is not yet stored; those rows are saved through
                         // newInsertGoods instead.
                         if (editedItem.ID != 0 && !editedGoods.Keys.Contains(editedItem.ID))

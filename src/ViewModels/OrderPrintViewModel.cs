@@ -111,30 +111,27 @@ namespace SimpleCRM.ViewModels
             HSSFWorkbook outputWorkbook = new HSSFWorkbook();//写出.xls
 
 
-            if (true)
-            {
-                string corporationName = "食品有限公司订单";
+            string corporationName = "食品有限公司订单";
 
-                DocumentSummaryInformation dsi = PropertySetFactory.CreateDocumentSummaryInformation();
-                dsi.Company = corporationName;    //填加xls文件Company信息 
-                dsi.Category = corporationName;   //填加xls文件Category信息
+            DocumentSummaryInformation dsi = PropertySetFactory.CreateDocumentSummaryInformation();
+            dsi.Company = corporationName;    //填加xls文件Company信息 
+            dsi.Category = corporationName;   //填加xls文件Category信息
 
-                SummaryInformation si = PropertySetFactory.CreateSummaryInformation();
-                si.Author = "RENVEREL";
-                si.ApplicationName = "SimpleCRM";
-                si.LastAuthor = "SimpleCRM";
-                si.Comments = "RENVEREL";
-                si.Title = corporationName;
-                si.Subject = corporationName;
-                si.CreateDateTime = System.DateTime.Now;
-                si.EditTime = 10;
-                si.Keywords = corporationName;
-                si.LastSaveDateTime = System.DateTime.Now;
-                si.RevNumber = "1.0.0.0";
+            SummaryInformation si = PropertySetFactory.CreateSummaryInformation();
+            si.Author = "RENVEREL";
+            si.ApplicationName = "SimpleCRM";
+            si.LastAuthor = "SimpleCRM";
+            si.Comments = "RENVEREL";
+            si.Title = corporationName;
+            si.Subject = corporationName;
+            si.CreateDateTime = System.DateTime.Now;
+            si.EditTime = 10;
+            si.Keywords = corporationName;
+            si.LastSaveDateTime = System.DateTime.Now;
+            si.RevNumber = "1.0.0.0";
 
-                outputWorkbook.DocumentSummaryInformation = dsi;
-                outputWorkbook.SummaryInformation = si;
-            }
+            outputWorkbook.DocumentSummaryInformation = dsi;
+            outputWorkbook.SummaryInformation = si;
 
 
             // Only the first sheet of the template is used.
@@ -146,15 +143,13 @@ namespace SimpleCRM.ViewModels
             sheettemplate.CopyTo(outputWorkbook, tongjiSheetName, true, true);
 
             //统计sheet
-            HSSFSheet tongjiSheet = (HSSFSheet)outputWorkbook.GetSheetAt(0);
+            ISheet tongjiSheet = outputWorkbook.GetSheetAt(0);
 
 
-
-            IRow row = tongjiSheet.GetRow(0);
 
             //填入基本信息
 
-            row = tongjiSheet.GetRow(1);
+            IRow row = tongjiSheet.GetRow(1);
             // Header cells are fixed positions in template rows 1 to 3, columns 1, 4 and 6; these
             // cells must exist in the template or GetCell returns null.
             row.GetCell(1).SetCellValue(CurrentOrder.Date);

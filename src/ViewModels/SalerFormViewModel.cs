@@ -95,7 +95,7 @@ namespace SimpleCRM.ViewModels
         private Saler GetCurrentItem()
         {
             // Items holds at most the single edited salesperson, put there by Handle.
-            return Items.FirstOrDefault<Saler>();
+            return Items.FirstOrDefault();
         }
 
         public void Handle(SalerEventArgs message)
@@ -110,12 +110,6 @@ namespace SimpleCRM.ViewModels
             if (message.FormViewModel == FormViewModel.Insert)
             {
                 item.CreateTime = DateTime.Now;
-            }
-
-            if (message.FormViewModel == FormViewModel.Edit)
-            {
-                const string chinaDateTimeFormat = "zh-CN";
-                IFormatProvider culture = new CultureInfo(chinaDateTimeFormat, true);
             }
 
             // The form always holds exactly one item.
