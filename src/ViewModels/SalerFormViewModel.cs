@@ -1,7 +1,6 @@
 using Caliburn.Micro;
 using System;
 using System.Collections.ObjectModel;
-using System.Globalization;
 using System.Linq;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
